@@ -1,0 +1,8 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Empty component; attaching it adds no behavior.
+/// </summary>
+public class RunTimeEditorBehavior : MonoBehaviour {
+}
