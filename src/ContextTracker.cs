@@ -650,7 +650,7 @@ public class ContextTracker : MonoBehaviour {
             // Directions 2 and 3 start the same distance away on the negative side.
             var targetLocation = (direction == 0 || direction == 2 ? Screen.currentResolution.height : Screen.currentResolution.width) * (direction < 2 ? 1 : -1);
 
-            var currentLocation = targetLocation;
+            float currentLocation = targetLocation;
             var changePerFrame = Mathf.Abs(originalLocation - targetLocation) * speedModifier;
             var smoothingSpeed = 2f;
             var originalDistanceToCover = Mathf.Abs((float)targetLocation - originalLocation);
