@@ -29,6 +29,7 @@ public class ShowcaseScene {
 
     public ShowcaseScene() {
         var canvas = Node("Canvas", null);
+        canvas.AddComponent<RunTimeEditorBehavior>();
         zoom = Node("Zoom", null).AddComponent<ZoomEventBehavior>();
         tray = Node("Tray", canvas).AddComponent<Animator>();
         toHome = Button(Node("ToHome", tray.gameObject), false, new[] { "Home" }, null);
