@@ -15,10 +15,8 @@ namespace UnityEngine {
         /// <summary>Clones a GameObject with its children and components into the scene.</summary>
         public static Object Instantiate(Object original) => Player.Clone((GameObject)original);
 
-        public static void Destroy(Object obj) {
-            if (obj is GameObject gameObject) Player.Destroy(gameObject);
-            else obj.destroyed = true;
-        }
+        /// <summary>Takes a GameObject and its children out of the scene.</summary>
+        public static void Destroy(Object obj) => Player.Destroy((GameObject)obj);
 
         // As in the engine, a destroyed object compares equal to null.
         public static bool operator ==(Object a, Object b) =>
