@@ -16,11 +16,12 @@ public class CinemachineBrainDeactivator : MonoBehaviour {
 
     var currentZoomValue = ZoomEventBehavior.zoomBehaviorSingleton.zoomValue;
 
-    // The brain runs only while the newest touch is moving, so pinch zoom and camera moves do not
-    // clash.
+    // The brain runs only while the newest touch is moving and the zoom holds still, so pinch zoom
+    // and camera moves do not clash.
     cinemachineBrain.enabled =
         Input.touchCount > 0 &&
-        Input.GetTouch(Input.touchCount - 1).phase == TouchPhase.Moved;
+        Input.GetTouch(Input.touchCount - 1).phase == TouchPhase.Moved &&
+        currentZoomValue == previousZoomValue;
 
     previousZoomValue = currentZoomValue;
   }

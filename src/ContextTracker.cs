@@ -637,10 +637,10 @@ public class ContextTracker : MonoBehaviour {
             var realY = rectTransform.anchoredPosition.y;
             var absY = Mathf.Abs(realY);
             // Picks the slide-in side from the dominant axis of the position: 0 moves in along y
-            // from above, 1 along x from the right, 3 along x from the left. When x equals y the
+            // from above, 2 from below, 1 along x from the right, 3 from the left. When x equals y the
             // value is 4, which matches no case, so the element does not move and is only restored
             // after the wait.
-            var direction = realX != realY ? absX > absY ? realX > 0 ? 1 : 3 : realY > 0 ? 0 : 1 : 4;
+            var direction = realX != realY ? absX > absY ? realX > 0 ? 1 : 3 : realY > 0 ? 0 : 2 : 4;
             if (rectTransform.parent.name == "draggableContainer") {
                 direction = 3; //fixes letting go associated animations jumping in and out of place in contextual bottom tray from the right
             }

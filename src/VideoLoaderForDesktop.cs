@@ -47,10 +47,10 @@ public class VideoLoaderForDesktop : MonoBehaviour
 
 	public void Seek(float percent)
 	{
-		lastSeek = DateTime.Now;
 		// Seeks only during a press, so the value set in Update doesn't move the video.
 		if (Input.GetMouseButton(0))
 		{
+			lastSeek = DateTime.Now;
 			videoPlayer.time = length * percent;
 		}
 	}

@@ -66,11 +66,15 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void CameraBrainRunsOnlyWhileTheNewestTouchMoves() {
+    public void CameraBrainRunsOnlyWhileTheNewestTouchMovesAndTheZoomHolds() {
         var moving = new Touch { phase = TouchPhase.Moved };
         Input.SetTouches(moving);
         Player.Frame();
         Assert.True(scene.brain.enabled);
+        Input.SetTouches(new Touch { phase = TouchPhase.Moved, position = new Vector2(800, 540), deltaPosition = new Vector2(-80, 0) },
+                         new Touch { phase = TouchPhase.Moved, position = new Vector2(1120, 540), deltaPosition = new Vector2(80, 0) });
+        Player.Frame();
+        Assert.False(scene.brain.enabled);
         Input.SetTouches(moving, new Touch { phase = TouchPhase.Stationary });
         Player.Frame();
         Assert.False(scene.brain.enabled);
