@@ -71,9 +71,7 @@ public class JobTests : SceneTest {
         Input.SetTouches(moving);
         Player.Frame();
         Assert.True(scene.brain.enabled);
-        Input.SetTouches(new Touch { phase = TouchPhase.Moved, position = new Vector2(800, 540), deltaPosition = new Vector2(-80, 0) },
-                         new Touch { phase = TouchPhase.Moved, position = new Vector2(1120, 540), deltaPosition = new Vector2(80, 0) });
-        Player.Frame();
+        Pinch(80);
         Assert.False(scene.brain.enabled);
         Input.SetTouches(moving, new Touch { phase = TouchPhase.Stationary });
         Player.Frame();
@@ -211,13 +209,6 @@ public class JobTests : SceneTest {
 
     [Fact]
     public void PinchZoomsWithinZeroTo75AndThePanIsBoundedByTheZoom() {
-        float Pinch(float spread) {
-            Input.SetTouches(new Touch { phase = TouchPhase.Moved, position = new Vector2(800, 540), deltaPosition = new Vector2(-spread, 0) },
-                             new Touch { phase = TouchPhase.Moved, position = new Vector2(1120, 540), deltaPosition = new Vector2(spread, 0) });
-            Player.Frame();
-            Input.SetTouches();
-            return scene.zoom.zoomValue;
-        }
         Player.Frame();
         Assert.Equal(30, Pinch(80));
         Assert.Equal(0, Pinch(-80));

@@ -50,6 +50,15 @@ public abstract class SceneTest {
         Player.Frame();
     }
 
+    /// <summary>Two fingers moving apart on x by that much each (together if negative), for one frame.</summary>
+    protected float Pinch(float spread) {
+        Input.SetTouches(new Touch { phase = TouchPhase.Moved, position = new Vector2(800, 540), deltaPosition = new Vector2(-spread, 0) },
+                         new Touch { phase = TouchPhase.Moved, position = new Vector2(1120, 540), deltaPosition = new Vector2(spread, 0) });
+        Player.Frame();
+        Input.SetTouches();
+        return scene.zoom.zoomValue;
+    }
+
     /// <summary>Once Home has shown, the gallery instead, at once.</summary>
     protected void ShowGallery() {
         Player.Seconds(1.2f);
