@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's UI, Video and Events modules and its Cinemachine package, not
+// Stand-in for the Unity engine's UI and Video modules and its Cinemachine package, not
 // the real ones: plain components with the members that the scripts in src/ call. Nothing is drawn.
 namespace UnityEngine.UI {
     public class Image : Behaviour {
@@ -30,11 +30,6 @@ namespace UnityEngine.Video {
             if (isPlaying) time += Time.deltaTime;
         }
     }
-}
-
-namespace UnityEngine.Events {
-    /// <summary>The scripts import this namespace and call nothing in it.</summary>
-    public class UnityEvent { }
 }
 
 namespace Cinemachine {
