@@ -37,7 +37,7 @@ public class AutoLoadFromPrefabBehavior : MonoBehaviour {
       yield return new WaitUntil(() => resourceRequest.isDone);
       yield return null; // give Unity a frame to catch up
       asset = resourceRequest.asset;
-      instance = (Instantiate(asset) as GameObject);
+      instance = Instantiate(asset) as GameObject;
       yield return null;
       instance.transform.parent = this.transform;
       instance.transform.localPosition = Vector3.zero;

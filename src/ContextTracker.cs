@@ -98,7 +98,7 @@ public class ContextTracker : MonoBehaviour {
             var currentLocation = originalLocation;
             var changePerFrame = originalLocation * speedModifier;
             var smoothingSpeed = 2f;
-            var originalDistanceToCover = Mathf.Abs((float)targetLocation - originalLocation);
+            var originalDistanceToCover = Mathf.Abs(targetLocation - originalLocation);
 
             while (currentLocation > targetLocation) {
                 var currentDistanceToCover = Mathf.Abs(currentLocation - targetLocation);
@@ -135,7 +135,7 @@ public class ContextTracker : MonoBehaviour {
             var currentLocation = originalLocation;
             var changePerFrame = originalLocation * speedModifier;
             var smoothingSpeed = 2f;
-            var originalDistanceToCover = Mathf.Abs((float)targetLocation - originalLocation);
+            var originalDistanceToCover = Mathf.Abs(targetLocation - originalLocation);
 
             while (currentLocation < targetLocation) {
                 var currentDistanceToCover = Mathf.Abs(currentLocation - targetLocation);
@@ -168,7 +168,7 @@ public class ContextTracker : MonoBehaviour {
             var currentLocation = originalLocation;
             var changePerFrame = originalLocation * speedModifier;
             var smoothingSpeed = 2f;
-            var originalDistanceToCover = Mathf.Abs((float)targetLocation - originalLocation);
+            var originalDistanceToCover = Mathf.Abs(targetLocation - originalLocation);
 
             while (currentLocation < targetLocation) {
                 var currentDistanceToCover = Mathf.Abs(currentLocation - targetLocation);
@@ -200,7 +200,7 @@ public class ContextTracker : MonoBehaviour {
             var currentLocation = originalLocation;
             var changePerFrame = originalLocation * speedModifier;
             var smoothingSpeed = 2f;
-            var originalDistanceToCover = Mathf.Abs((float)targetLocation - originalLocation);
+            var originalDistanceToCover = Mathf.Abs(targetLocation - originalLocation);
 
             while (currentLocation > targetLocation) {
                 var currentDistanceToCover = Mathf.Abs(currentLocation - targetLocation);
@@ -265,7 +265,7 @@ public class ContextTracker : MonoBehaviour {
             var currentLocation = originalLocation;
             var changePerFrame = Mathf.Abs(originalLocation - targetLocation) * speedModifier;
             var smoothingSpeed = 4f;
-            var originalDistanceToCover = Mathf.Abs((float)targetLocation - originalLocation);
+            var originalDistanceToCover = Mathf.Abs(targetLocation - originalLocation);
 
             while (currentLocation > targetLocation) {
                 var currentDistanceToCover = Mathf.Abs(currentLocation - targetLocation);
@@ -481,7 +481,7 @@ public class ContextTracker : MonoBehaviour {
             var currentLocation = targetLocation;
             var changePerFrame = originalLocation * speedModifier;
             var smoothingSpeed = 2f;
-            var originalDistanceToCover = Mathf.Abs((float)targetLocation - originalLocation);
+            var originalDistanceToCover = Mathf.Abs(targetLocation - originalLocation);
 
             while (currentLocation < originalLocation) {
                 var currentDistanceToCover = Mathf.Abs(currentLocation - originalLocation);
@@ -514,7 +514,7 @@ public class ContextTracker : MonoBehaviour {
             var currentLocation = targetLocation;
             var changePerFrame = originalLocation * speedModifier;
             var smoothingSpeed = 2f;
-            var originalDistanceToCover = Mathf.Abs((float)targetLocation - originalLocation);
+            var originalDistanceToCover = Mathf.Abs(targetLocation - originalLocation);
 
             while (currentLocation > originalLocation) {
                 var currentDistanceToCover = Mathf.Abs(currentLocation - originalLocation);
@@ -546,7 +546,7 @@ public class ContextTracker : MonoBehaviour {
             var currentLocation = targetLocation;
             var changePerFrame = originalLocation * speedModifier;
             var smoothingSpeed = 2f;
-            var originalDistanceToCover = Mathf.Abs((float)targetLocation - originalLocation);
+            var originalDistanceToCover = Mathf.Abs(targetLocation - originalLocation);
 
             while (currentLocation > originalLocation) {
                 var currentDistanceToCover = Mathf.Abs(currentLocation - originalLocation);
@@ -578,7 +578,7 @@ public class ContextTracker : MonoBehaviour {
             var currentLocation = targetLocation;
             var changePerFrame = originalLocation * speedModifier;
             var smoothingSpeed = 2f;
-            var originalDistanceToCover = Mathf.Abs((float)targetLocation - originalLocation);
+            var originalDistanceToCover = Mathf.Abs(targetLocation - originalLocation);
 
             while (currentLocation < originalLocation) {
                 var currentDistanceToCover = Mathf.Abs(currentLocation - originalLocation);
@@ -652,7 +652,7 @@ public class ContextTracker : MonoBehaviour {
             float currentLocation = targetLocation;
             var changePerFrame = Mathf.Abs(originalLocation - targetLocation) * speedModifier;
             var smoothingSpeed = 2f;
-            var originalDistanceToCover = Mathf.Abs((float)targetLocation - originalLocation);
+            var originalDistanceToCover = Mathf.Abs(targetLocation - originalLocation);
             switch (direction) {
                 case 0:
                     while (currentLocation > originalLocation) {

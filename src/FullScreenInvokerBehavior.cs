@@ -20,7 +20,7 @@ public class FullScreenInvokerBehavior : MonoBehaviour {
     var fullScreenImage =
         FullScreenActivatorBehavior.singleton.fullScreenGameObject.transform
             .Find("Canvas")
-            .transform.Find("PhotoFullScreenPicture");
+            .Find("PhotoFullScreenPicture");
     var imageComponent = fullScreenImage.GetComponent<Image>();
     imageComponent.sprite = this.GetComponent<Image>().sprite;
   }
