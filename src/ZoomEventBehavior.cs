@@ -40,39 +40,39 @@ public class ZoomEventBehavior : MonoBehaviour
     void Update () {
 		if (Input.touchCount > 1 && Input.touches[Input.touchCount - 2].phase == TouchPhase.Moved && Input.touches[Input.touchCount - 1].phase == TouchPhase.Moved)
 		{
-            var oldFirstTouch = Input.touches[Input.touchCount - 2];
-            var newFirstTouch = Input.touches[Input.touchCount - 1];
+            var firstTouch = Input.touches[Input.touchCount - 2];
+            var secondTouch = Input.touches[Input.touchCount - 1];
 
             // Counts as a pinch only when the last two touches move in opposite directions on some
             // axis.
-            if (oldFirstTouch.deltaPosition.y > 0 && newFirstTouch.deltaPosition.y < 0 || (oldFirstTouch.deltaPosition.y < 0 && newFirstTouch.deltaPosition.y > 0) || (oldFirstTouch.deltaPosition.x > 0 && newFirstTouch.deltaPosition.x < 0) || (oldFirstTouch.deltaPosition.x < 0 && newFirstTouch.deltaPosition.x > 0))
+            if (firstTouch.deltaPosition.y > 0 && secondTouch.deltaPosition.y < 0 || (firstTouch.deltaPosition.y < 0 && secondTouch.deltaPosition.y > 0) || (firstTouch.deltaPosition.x > 0 && secondTouch.deltaPosition.x < 0) || (firstTouch.deltaPosition.x < 0 && secondTouch.deltaPosition.x > 0))
             {
 
                 // Compares finger spacing now with last frame's (position minus delta); wider
                 // spacing zooms in.
-                var firstTouch = oldFirstTouch.position - oldFirstTouch.deltaPosition;
-                var secondTouch = newFirstTouch.position - newFirstTouch.deltaPosition;
+                var previousFirstPosition = firstTouch.position - firstTouch.deltaPosition;
+                var previousSecondPosition = secondTouch.position - secondTouch.deltaPosition;
 
-                var firstTouches = Mathf.Sqrt(Mathf.Pow(newFirstTouch.position.x - oldFirstTouch.position.x, 2) +
-                                          Mathf.Pow(newFirstTouch.position.y - oldFirstTouch.position.y, 2));
-                var secondTouches =
-                    Mathf.Sqrt(Mathf.Pow(secondTouch.x - firstTouch.x, 2) + Mathf.Pow(secondTouch.y - firstTouch.y, 2));
-                var increment = firstTouches > secondTouches;
+                var spacing = Mathf.Sqrt(Mathf.Pow(secondTouch.position.x - firstTouch.position.x, 2) +
+                                          Mathf.Pow(secondTouch.position.y - firstTouch.position.y, 2));
+                var previousSpacing =
+                    Mathf.Sqrt(Mathf.Pow(previousSecondPosition.x - previousFirstPosition.x, 2) + Mathf.Pow(previousSecondPosition.y - previousFirstPosition.y, 2));
+                var increment = spacing > previousSpacing;
 
                 if (increment)
                 {
                     // Adds total finger travel in inches, times 10, times speed. Two fingers each
                     // moving 80 px on x at 160 dpi with speed 3 add 160 / 160 * 10 * 3 = 30.
-                    zoomValue += (Mathf.Abs(oldFirstTouch.deltaPosition.x) + Mathf.Abs(newFirstTouch.deltaPosition.x)) /
+                    zoomValue += (Mathf.Abs(firstTouch.deltaPosition.x) + Mathf.Abs(secondTouch.deltaPosition.x)) /
                                  Screen.dpi * 10 * speedModifier;
-                    zoomValue += (Mathf.Abs(oldFirstTouch.deltaPosition.y) + Mathf.Abs(newFirstTouch.deltaPosition.y)) /
+                    zoomValue += (Mathf.Abs(firstTouch.deltaPosition.y) + Mathf.Abs(secondTouch.deltaPosition.y)) /
                                  Screen.dpi * 10 * speedModifier;
                 }
                 else
                 {
-                    zoomValue -= (Mathf.Abs(oldFirstTouch.deltaPosition.x) + Mathf.Abs(newFirstTouch.deltaPosition.x)) /
+                    zoomValue -= (Mathf.Abs(firstTouch.deltaPosition.x) + Mathf.Abs(secondTouch.deltaPosition.x)) /
                                  Screen.dpi * 10 * speedModifier;
-                    zoomValue -= (Mathf.Abs(oldFirstTouch.deltaPosition.y) + Mathf.Abs(newFirstTouch.deltaPosition.y)) /
+                    zoomValue -= (Mathf.Abs(firstTouch.deltaPosition.y) + Mathf.Abs(secondTouch.deltaPosition.y)) /
                                  Screen.dpi * 10 * speedModifier;
                 }
 
