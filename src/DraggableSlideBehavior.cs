@@ -43,7 +43,7 @@ public class DraggableSlideBehavior : MonoBehaviour
     {
         // Only when all four transforms are set are the Y limits taken from how far the picture
         // overhangs the viewer; otherwise the inspector values stay.
-        if (topEdge != null & bottomEdge != null && moveableObjectTop != null && moveableObjectBottom != null)
+        if (topEdge != null && bottomEdge != null && moveableObjectTop != null && moveableObjectBottom != null)
         {
             var localDistanceToPictureBottom = Mathf.Abs(moveableObjectTop.localPosition.y - moveableObjectBottom.localPosition.y);
             var localDistanceToViewerBottom = Mathf.Abs(topEdge.localPosition.y - bottomEdge.localPosition.y);
@@ -93,13 +93,13 @@ public class DraggableSlideBehavior : MonoBehaviour
             // Only the last touch drives the drag. Dividing by screen size makes a swipe
             // resolution-independent: 108 px on a 1080-high screen at speed 3 moves 0.1 * 3 * 200
             // = 60 units.
-            var touchDelta = Input.touches[Input.touchCount - 1];
+            var touch = Input.touches[Input.touchCount - 1];
             
-            //usulate anchoredposition vector with constraint of max radius
-            var newAnchoredX = Mathf.Min(Mathf.Max(target.anchoredPosition.x + (touchDelta.deltaPosition.x / Screen.currentResolution.width) * speedModifierX * 200, minDragX), maxDragX);
+            //calculate anchoredposition within the drag limits
+            var newAnchoredX = Mathf.Min(Mathf.Max(target.anchoredPosition.x + (touch.deltaPosition.x / Screen.currentResolution.width) * speedModifierX * 200, minDragX), maxDragX);
             target.anchoredPosition = new Vector2(newAnchoredX, target.anchoredPosition.y);
             
-            var newAnchoredY = Mathf.Min(Mathf.Max(target.anchoredPosition.y + ((touchDelta.deltaPosition.y) / Screen.currentResolution.height) * speedModifierY * 200, minDragY), maxDragY);
+            var newAnchoredY = Mathf.Min(Mathf.Max(target.anchoredPosition.y + (touch.deltaPosition.y / Screen.currentResolution.height) * speedModifierY * 200, minDragY), maxDragY);
             target.anchoredPosition = new Vector2(target.anchoredPosition.x, newAnchoredY);
             
         }
@@ -113,25 +113,25 @@ public class DraggableSlideBehavior : MonoBehaviour
             // Rounds the magnitude to the nearest multiple of roundingValueX, with halves going
             // up. With a step of 400 and x = -650, the remainder 250 is at least 200, so 800; the
             // sign then gives -800 before the roll clamp. A step of zero makes % return NaN.
-            var multiplierInterval = anchoredPositionXRelativeToZero - (anchoredPositionXRelativeToZero % roundingValueX);
-            var positionGreaterThan = multiplierInterval + (roundingValueX / 2f);
-            var positionLesserThan = multiplierInterval + roundingValueX;
-            var newAnchoredNonSide = anchoredPositionXRelativeToZero < positionGreaterThan ? multiplierInterval : positionLesserThan;
+            var lowerMultiple = anchoredPositionXRelativeToZero - (anchoredPositionXRelativeToZero % roundingValueX);
+            var halfwayPoint = lowerMultiple + (roundingValueX / 2f);
+            var upperMultiple = lowerMultiple + roundingValueX;
+            var roundedMagnitude = anchoredPositionXRelativeToZero < halfwayPoint ? lowerMultiple : upperMultiple;
             var sideMultiplier = target.anchoredPosition.x > 0 ? 1 : -1;
-            roundedX = Mathf.Min(Mathf.Max(newAnchoredNonSide * sideMultiplier, minRollX), maxRollX);
+            roundedX = Mathf.Min(Mathf.Max(roundedMagnitude * sideMultiplier, minRollX), maxRollX);
 
             //perform rounding for Y
             var anchoredPositionYRelativeToZero = Mathf.Abs(target.anchoredPosition.y);
             // Same rounding for Y, with its own step and roll limits.
-            var multiplierIntervalY = anchoredPositionYRelativeToZero -
+            var lowerMultipleY = anchoredPositionYRelativeToZero -
                                      (anchoredPositionYRelativeToZero % roundingValueY);
-            var positionGreaterThanY = multiplierIntervalY + (roundingValueY / 2f);
-            var positionLesserThanY = multiplierIntervalY + roundingValueY;
-            var newAnchoredNonSideY = anchoredPositionYRelativeToZero < positionGreaterThanY
-                ? multiplierIntervalY
-                : positionLesserThanY;
+            var halfwayPointY = lowerMultipleY + (roundingValueY / 2f);
+            var upperMultipleY = lowerMultipleY + roundingValueY;
+            var roundedMagnitudeY = anchoredPositionYRelativeToZero < halfwayPointY
+                ? lowerMultipleY
+                : upperMultipleY;
             var sideMultiplierY = target.anchoredPosition.y > 0 ? 1 : -1;
-            roundedY = Mathf.Min(Mathf.Max(newAnchoredNonSideY * sideMultiplierY, minRollY), maxRollY);
+            roundedY = Mathf.Min(Mathf.Max(roundedMagnitudeY * sideMultiplierY, minRollY), maxRollY);
         }
         else if (isRollingX || isRollingY)
         {
@@ -141,9 +141,9 @@ public class DraggableSlideBehavior : MonoBehaviour
                 // units, the last branch places it exactly.
                 float direction = (target.anchoredPosition.x > roundedX ? -200 : 200);
 
-                //Rotate
-                var rotationDelta = Time.deltaTime * direction;
-                target.anchoredPosition = new Vector2(target.anchoredPosition.x + rotationDelta,
+                //Roll
+                var rollDelta = Time.deltaTime * direction;
+                target.anchoredPosition = new Vector2(target.anchoredPosition.x + rollDelta,
                     target.anchoredPosition.y);
 
             }
@@ -151,9 +151,9 @@ public class DraggableSlideBehavior : MonoBehaviour
             {
                 float direction = (target.anchoredPosition.y > roundedY ? -200 : 200);
 
-                //Rotate
-                var rotationDelta = Time.deltaTime * direction;
-                target.anchoredPosition = new Vector2(target.anchoredPosition.x, target.anchoredPosition.y + rotationDelta);
+                //Roll
+                var rollDelta = Time.deltaTime * direction;
+                target.anchoredPosition = new Vector2(target.anchoredPosition.x, target.anchoredPosition.y + rollDelta);
 
             }
         }
