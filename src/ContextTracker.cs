@@ -27,7 +27,7 @@ public class ContextTracker : MonoBehaviour {
     /// <summary>
     /// Set by ShowAndHide and read by ShowFailSafe 1.5 s later.
     /// </summary>
-    string[] recentNameToShow;
+    string[] recentNamesToShow;
 
     public void Awake() {
         // Public entry points call back through this reference, so the last instance to wake
@@ -334,7 +334,7 @@ public class ContextTracker : MonoBehaviour {
         yield return new WaitForSeconds(1.5f);
         
 
-        foreach (var nameToShow in recentNameToShow) {
+        foreach (var nameToShow in recentNamesToShow) {
             var obj = gameObjectListSingleton[nameToShow];
             if (!obj.activeInHierarchy || !obj.activeSelf) {
                 Debug.Log($"attempting to reactivate: {nameToShow}");
@@ -378,7 +378,7 @@ public class ContextTracker : MonoBehaviour {
 
 
         // namesToShow must be non-null here, because the fail-safe iterates over it.
-        recentNameToShow = namesToShow;
+        recentNamesToShow = namesToShow;
         StartCoroutine(ShowFailSafe());
         ContextTracker.contextTrackerSingleton.universalTrayAnimator.SetTrigger("show");
         ZoomEventBehavior.zoomBehaviorSingleton.zoomValue = 0f;
